@@ -22,18 +22,17 @@ public class GeneralInfo : MonoBehaviour {
 		double powerRating = 0;
 		double efficiency = 0;
 
-		// Efficiency adds each running ratio of the totals, so with two units of 10 and 10 MHash/s
-		// at 5 W each it reports 2 + 2 = 4, not 2.
 		for(int i=0;i<us.Length;i++){
 			hashingRate 	+= us[i].currentRate 		* us[i].currentUnits 		* hashingRateMultiplier;
 
 			powerRating 	+= us[i].currentPower 		* us[i].currentUnits 		* powerRatingMultiplier;
-
-			if (powerRating > 0)
-				efficiency 		+= hashingRate / powerRating;
-			else
-				efficiency = 0;
 		}
+
+		// Efficiency is the total hashing rate over the total power rating, 0 while there is no power.
+		if (powerRating > 0)
+			efficiency 		= hashingRate / powerRating;
+		else
+			efficiency = 0;
 
 		text.fontSize = 12;
 

@@ -65,11 +65,10 @@ public class MouseClickUpgrader : MonoBehaviour {
 		if (hashingLevel >= maxUpgradeLevel) {
 			SetGeneralInfoText ("Maximum level reached.\nCannot upgrade anymore.");
 		} else if ((hashingLevel < maxUpgradeLevel && controller.UpdateScore (-scoreUpgradeCost)) || forceUpdate){
-			// The rate is taken from the level before the increment, so level 1 keeps minRate and
-			// level maxUpgradeLevel reaches maxRate.
-			currentRate = CalculateHashingRate ();
-
 			hashingLevel++;
+
+			// The rate is taken from the new level, so level maxUpgradeLevel reaches maxRate.
+			currentRate = CalculateHashingRate ();
 
 			if (gameLoaded)
 				GameSavingAndLoading.mouseClickLevel = hashingLevel;
