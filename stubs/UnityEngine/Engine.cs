@@ -15,7 +15,7 @@ namespace UnityEngine
 		static bool buildingScene;
 		static readonly List<Invocation> invocations = new List<Invocation>();
 		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-		static readonly Dictionary<string, int> sceneIndices = new Dictionary<string, int>();
+		internal static readonly Dictionary<string, int> sceneIndices = new Dictionary<string, int>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int? pendingScene;
 		static long frames, invocationCount;
@@ -59,11 +59,6 @@ namespace UnityEngine
 		{
 			scenes[index] = build;
 			sceneIndices[name] = index;
-		}
-
-		internal static int SceneIndex(string name)
-		{
-			return sceneIndices[name];
 		}
 
 		/// <summary>
@@ -130,8 +125,9 @@ namespace UnityEngine
 			buildingScene = true;
 			scenes[index]();
 			buildingScene = false;
-			foreach (GameObject gameObject in objects.ToArray())
-				Wake(gameObject);
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.gameObject.activeInHierarchy)
+					Awaken(b);
 		}
 
 		internal static void Purge()
@@ -150,12 +146,15 @@ namespace UnityEngine
 			if (buildingScene || !gameObject.inScene || !gameObject.activeInHierarchy)
 				return;
 			foreach (MonoBehaviour b in gameObject.GetComponentsInChildren<MonoBehaviour>())
+				Awaken(b);
+		}
+
+		static void Awaken(MonoBehaviour b)
+		{
+			if (!b.awoken)
 			{
-				if (!b.awoken)
-				{
-					b.awoken = true;
-					Send(b, "Awake");
-				}
+				b.awoken = true;
+				Send(b, "Awake");
 			}
 		}
 

@@ -261,7 +261,7 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName)
 		{
-			Engine.pendingScene = Engine.SceneIndex(sceneName);
+			Engine.pendingScene = Engine.sceneIndices[sceneName];
 		}
 	}
 }
