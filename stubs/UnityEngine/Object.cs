@@ -150,9 +150,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>()
 		{
-			foreach (Component component in components)
-				if (component is T)
-					return (T)(object)component;
+			foreach (T component in Components<T>())
+				return component;
 			return default(T);
 		}
 
