@@ -229,7 +229,7 @@ public partial class Game
 			spawners[kind] = spawner;
 			spawner.controller = controller;
 			spawner.combinedMinerObject = combinedMiner;
-			spawner.usesCombinedMiner = i >= 2;
+			spawner.usesCombinedMiner = true;
 			spawner.set = miners;
 			spawner.unitTag = kind;
 			spawner.maxUnits = 200;

@@ -12,7 +12,7 @@ public class LoadingScreen : MonoBehaviour
 	{
 		if(instance)
 		{
-			Destroy(instance.gameObject);
+			Destroy(gameObject);
 			hide();
 		}
 		

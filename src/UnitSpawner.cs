@@ -129,6 +129,11 @@ public class UnitSpawner : MonoBehaviour {
 		if(tag == "CloudComputing"){
 			tag = "CC";
 		}
+		if(usesCombinedMiner)
+		{
+			combinedMiner.hashingRate[tag] = currentRate;
+			combinedMiner.period[tag] = currentPeriod;
+		}
 		// gameLoaded is still false here, so replaying saved purchases does not write them back
 		// into the save. Miners are spawned before the upgrades are replayed so the upgrades reach
 		// them. Levels start at 1, so N saved levels take N-1 upgrades.

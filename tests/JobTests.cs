@@ -164,12 +164,16 @@ public class JobTests : GameTest
 		Play();
 		controller.score = 1e15;
 		for (int i = 0; i < 12; i++)
-			Do("buy CloudComputing");
-		Do("hash CloudComputing", "wait 1.1");
-		Assert.True(game.spawners["CloudComputing"].combinedMiner.active);
+			Do("buy CloudComputing", "buy CPU");
+		Do("wait 1.1");
+		CombinedMiner combinedMiner = game.spawners["CPU"].combinedMiner;
+		Assert.True(combinedMiner.active);
+		// Count x rate / period of each kind at level 1: 6.25e9 (a float) and 20 MHash every 2 s
+		double rate = 12 * (double)6.25e9f / 2 + 12 * 20 / 2;
+		Assert.Equal(rate, combinedMiner.combinedMinerHashingRate, 3);
 		double before = controller.score;
 		Do("wait 1");
-		Assert.Equal(12 * 12.5e9 / 1000 * 0.1 * 10, controller.score - before, 1e4);
+		Assert.Equal(rate / 1000, controller.score - before, 1e4);
 		Assert.Equal(10, Miners("CloudComputing").Count);
 	}
 
@@ -314,7 +318,9 @@ public class JobTests : GameTest
 		Do("reset no");
 		Assert.False(popup.activeSelf);
 		Controller old = controller;
-		Do("reset", "reset yes", "wait 1");
+		Do("reset", "reset yes");
+		Assert.Contains("Loading Screen: shown", Do("wait 0.02"));
+		Do("wait 1");
 		Assert.False(old);
 		Assert.True(controller.newGameButton.activeSelf);
 		Assert.False(Find<Button>("Continue").interactable);
