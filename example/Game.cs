@@ -143,8 +143,7 @@ public partial class Game
 			Add(lines, "Cursor", Cursor.texture.name);
 		if (!controller)
 			return lines;
-		Animator camera = Camera.main.GetComponent<Animator>();
-		Add(lines, "Main Camera", camera.GetBool("Main Menu") ? "Main Menu" : camera.GetBool("Overview") ? "Overview" : "gameplay");
+		Add(lines, "Main Camera", CameraState());
 		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>(true))
 			Add(lines, source.name, "volume " + source.volume.ToString("0.00") + (source.mute ? ", muted" : ""));
 		foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>(true))
@@ -174,6 +173,15 @@ public partial class Game
 			Add(lines, kind + " miners", active + " active" + first);
 		}
 		return lines;
+	}
+
+	/// <summary>
+	/// Where the main camera's Animator has it: "Main Menu", "Overview" or "gameplay".
+	/// </summary>
+	public static string CameraState()
+	{
+		Animator camera = Camera.main.GetComponent<Animator>();
+		return camera.GetBool("Main Menu") ? "Main Menu" : camera.GetBool("Overview") ? "Overview" : "gameplay";
 	}
 
 	static void Describe(GameObject gameObject, List<KeyValuePair<string, string>> lines)

@@ -70,12 +70,6 @@ public abstract class GameTest : IDisposable
 		return Find<Canvas>(canvas).GetComponent<Animator>().GetBool("Enabled");
 	}
 
-	protected static string CameraState()
-	{
-		Animator camera = Camera.main.GetComponent<Animator>();
-		return camera.GetBool("Main Menu") ? "Main Menu" : camera.GetBool("Overview") ? "Overview" : "gameplay";
-	}
-
 	protected string Info { get { return Part<GeneralInfo>().text.text; } }
 
 	protected List<GameObject> Miners(string kind)

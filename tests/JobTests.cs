@@ -15,7 +15,7 @@ public class JobTests : GameTest
 		Assert.Contains("Loading Screen: shown", Output);
 		Assert.Contains("Loading Screen: hidden", Output);
 		Assert.True(Shown("Main Menu"));
-		Assert.Equal("Main Menu", CameraState());
+		Assert.Equal("Main Menu", Game.CameraState());
 		Assert.Equal(0.1f, controller.music.volume);
 		Assert.Equal("pickaxe", Cursor.texture.name);
 		Assert.Equal(1, KongregateAPI.stats["GameLoaded"]);
@@ -31,7 +31,7 @@ public class JobTests : GameTest
 		Assert.False(Shown("HUD"));
 		Do("wait 0.9");
 		Assert.True(Shown("HUD") && Shown("Overview"));
-		Assert.Equal("gameplay", CameraState());
+		Assert.Equal("gameplay", Game.CameraState());
 		Assert.Contains("sound: transition", Output);
 		Assert.False(controller.newGameButton.activeSelf);
 		Assert.True(controller.resetGameButton.activeSelf);
@@ -106,7 +106,7 @@ public class JobTests : GameTest
 			Assert.Single(Miners(kind));
 			string tag = kind == "MiningPool" ? "MP" : kind == "CloudComputing" ? "CC" : kind;
 			Assert.Equal(1, GameSavingAndLoading.minerAmmount[tag]);
-			Assert.Equal(spawner.usesCombinedMiner ? 1 : 0, spawner.combinedMiner.ammount[tag]);
+			Assert.Equal(1, spawner.combinedMiner.ammount[tag]);
 		}
 		AchievementsManager achievements = Part<AchievementsManager>();
 		Assert.Equal(6, achievements.CPUAmmount + achievements.GPUAmmount + achievements.FPGAAmmount + achievements.ASICAmmount + achievements.MPAmmount + achievements.CCAmmount);
@@ -272,12 +272,12 @@ public class JobTests : GameTest
 	{
 		Play();
 		Do("wait 20");
-		Assert.Equal("Overview", CameraState());
+		Assert.Equal("Overview", Game.CameraState());
 		Assert.False(Shown("HUD"));
 		Assert.Equal(-0.01f, controller.grid.GetComponent<ScrollGrid>().speed);
 		Assert.Equal(0.15f, controller.music.volume);
 		Do("click", "wait 1");
-		Assert.Equal("gameplay", CameraState());
+		Assert.Equal("gameplay", Game.CameraState());
 		Assert.True(Shown("HUD"));
 		Assert.Equal(-0.001f, controller.grid.GetComponent<ScrollGrid>().speed);
 		Assert.Equal(0.25f, controller.music.volume);
@@ -292,7 +292,7 @@ public class JobTests : GameTest
 		Assert.False(controller.gameRunning);
 		Do("continue", "wait 1", "esc", "wait 1");
 		Assert.True(Shown("Main Menu"));
-		Assert.Equal("Main Menu", CameraState());
+		Assert.Equal("Main Menu", Game.CameraState());
 	}
 
 	[Fact]

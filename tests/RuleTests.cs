@@ -198,11 +198,11 @@ public class RuleTests : GameTest
 	{
 		Play();
 		Do("wait 18.9");
-		Assert.Equal("gameplay", CameraState());
+		Assert.Equal("gameplay", Game.CameraState());
 		Do("menu", "wait 30", "continue", "wait 1");
-		Assert.Equal("gameplay", CameraState());
+		Assert.Equal("gameplay", Game.CameraState());
 		Do("wait 19.5");
-		Assert.Equal("Overview", CameraState());
+		Assert.Equal("Overview", Game.CameraState());
 	}
 
 	[Fact]
