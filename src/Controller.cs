@@ -250,8 +250,8 @@ public class Controller : MonoBehaviour
 			score = 0;
 		}
 
-		// GetKey is true on every frame the key is held, so this repeats until it is released.
-		if(Input.GetKey("escape"))
+		// GetKeyDown is true only on the frame the key goes down, so holding it goes to the main menu once.
+		if(Input.GetKeyDown("escape"))
 		{
 			GoToMainMenu();
 		}

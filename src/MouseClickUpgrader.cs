@@ -64,7 +64,7 @@ public class MouseClickUpgrader : MonoBehaviour {
 	public void UpgradeHashingRate(bool forceUpdate = false){
 		if (hashingLevel >= maxUpgradeLevel) {
 			SetGeneralInfoText ("Maximum level reached.\nCannot upgrade anymore.");
-		} else if ((hashingLevel < maxUpgradeLevel && controller.UpdateScore (-scoreUpgradeCost)) || forceUpdate){
+		} else if (forceUpdate || (hashingLevel < maxUpgradeLevel && controller.UpdateScore (-scoreUpgradeCost))){
 			hashingLevel++;
 
 			// The rate is taken from the new level, so level maxUpgradeLevel reaches maxRate.

@@ -184,7 +184,7 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Whole numbers only, e.g. 85000000 shows as "85 Million".
+	/// Whole numbers and millions; billions keep up to two decimals, e.g. 3500000000 shows as "3.5 Billion".
 	/// </summary>
 	string formatDouble(double number){
 		string returnNumber = "0.0";
@@ -194,7 +194,7 @@ public class StoreManager : MonoBehaviour {
 		else if (number < 1000000000)
 			returnNumber = (number / 1000000).ToString ("n0") + " Million";
 		else
-			returnNumber = (number / 1000000000).ToString ("n0") + " Billion";
+			returnNumber = (number / 1000000000).ToString ("#,0.##") + " Billion";
 		
 		return returnNumber;
 	}

@@ -181,7 +181,7 @@ public class UnitSpawner : MonoBehaviour {
 	{
 		// The unit cost is taken from the score before anything changes. forceEnable spawns
 		// without paying.
-		if(controller.UpdateScore(-CalculateUnitCost(currentUnits)) || forceEnable)
+		if(forceEnable || controller.UpdateScore(-CalculateUnitCost(currentUnits)))
 		{
 			//Update player state
 			unit = unitQueue.Dequeue();
@@ -238,7 +238,7 @@ public class UnitSpawner : MonoBehaviour {
 		{
 			SetGeneralInfoText("Maximum speed level reached.");
 		}
-		else if(speedLevel < maxUpgradeLevel && controller.UpdateScore(-periodUpgradeCost) || forceUpdate)
+		else if(forceUpdate || speedLevel < maxUpgradeLevel && controller.UpdateScore(-periodUpgradeCost))
 		{
 			speedLevel++;
 
@@ -296,7 +296,7 @@ public class UnitSpawner : MonoBehaviour {
 		{
 			SetGeneralInfoText("Maximum hashing rate level reached.");
 		}
-		else if(hashingLevel < maxUpgradeLevel && controller.UpdateScore(-scoreUpgradeCost) || forceUpdate)
+		else if(forceUpdate || hashingLevel < maxUpgradeLevel && controller.UpdateScore(-scoreUpgradeCost))
 		{
 			hashingLevel++;
 

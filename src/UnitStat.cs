@@ -48,7 +48,7 @@ public class UnitStat : MonoBehaviour {
 			attackParticles = ((GameObject)Instantiate(Resources.Load("Prefabs/"+attackPrefab))).GetComponent<ParticleSystem>();
 			attackParticles.transform.parent = this.transform;
 			attackParticles.transform.localPosition = attackParticlesSource;
-			attackParticles.transform.localRotation = new Quaternion(0, 0, 0, 0);
+			attackParticles.transform.localRotation = Quaternion.identity;
 			attackParticles.transform.localScale = new Vector3(1,1,1);
 		}
 
@@ -73,9 +73,10 @@ public class UnitStat : MonoBehaviour {
 			// The linecast hits only the Core layer, so other miners along the line are ignored.
 			if(hit)
 			{
+				// The sparks mark the hit point even when they are not drawn, because a lunge starts there.
+				sparks.transform.position = hitInfo.point;
 				//Particles when hitting the core.
 				if(drawParticles && spawner.controller.drawParticles){
-					sparks.transform.position = hitInfo.point;
 					//Look at the shooter (this.transform).
 					Vector3 direction = transform.position - sparks.transform.position; //Align the z-axis.
 					sparks.transform.rotation = Quaternion.LookRotation(direction);

@@ -156,6 +156,11 @@ public class JobTests : GameTest
 		Assert.Equal(Math.Round(strikes), strikes, 6);
 		Assert.Contains("particles: Sparks", printed);
 		Assert.Contains("particles: Thunder Attack", printed);
+		// The attack particles face the way their miner faces.
+		Transform miner = Miners("CPU")[0].transform;
+		Transform attack = Array.Find(miner.gameObject.GetComponentsInChildren<ParticleSystem>(), p => p.name == "Thunder Attack(Clone)").transform;
+		Vector3 forward = new Vector3(0, 0, 1);
+		Assert.True((miner.rotation * forward - attack.rotation * forward).magnitude < 1e-4f);
 	}
 
 	[Fact]

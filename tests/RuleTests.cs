@@ -101,7 +101,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void StoreItemsHaveTheirPricesAndMultipliers()
 	{
-		string[] prices = { "Already bought. Select to activate.", "85 Million BTC", "4 Billion BTC", "150 Billion BTC", "9,900 Billion BTC", "98,765 Billion BTC" };
+		string[] prices = { "Already bought. Select to activate.", "85 Million BTC", "3.5 Billion BTC", "150 Billion BTC", "9,900 Billion BTC", "98,765.43 Billion BTC" };
 		float[] hashing = { 1, 1, 1.25f, 2, 1.25f, 3 }, power = { 1, 1, 1, 3, 0.01f, 0.75f };
 		StoreManager store = game.store;
 		GeneralInfo info = Part<GeneralInfo>();
@@ -136,7 +136,7 @@ public class RuleTests : GameTest
 		Assert.Equal(new[] { "GoldenCore" }, KongregateAPI.purchaseRequests);
 		Assert.False(GameSavingAndLoading.storeItemBought["GoldenCore"]);
 		Do("look GoldenCore");
-		Assert.EndsWith("<i>4 Billion BTC</i>", game.store.description.text);
+		Assert.EndsWith("<i>3.5 Billion BTC</i>", game.store.description.text);
 		Assert.Equal("BitcoinCore", GameSavingAndLoading.currentCore);
 	}
 
@@ -230,13 +230,14 @@ public class RuleTests : GameTest
 	{
 		Play();
 		controller.score = 1e6;
-		Do("buy ASIC", "buy CPU", "buy GPU");
+		// With particles off, the lunge still starts at the hit point, outside the core's 3-wide box.
+		Do("particles", "buy ASIC", "buy CPU", "buy GPU");
 		Transform asic = Miners("ASIC")[0].transform, cpu = Miners("CPU")[0].transform;
 		UnitMovement lunging = asic.GetComponent<UnitMovement>();
 		for (int i = 0; i < 110 && lunging.enabled; i++)
 			Do("wait 0.02");
 		Assert.False(lunging.enabled);
-		Assert.True(asic.position.magnitude < lunging.radio - 0.5f);
+		Assert.True(asic.position.magnitude < lunging.radio - 0.5f && asic.position.magnitude > 1.5f);
 		Vector3 orbit = cpu.position;
 		Do("wait 0.6");
 		Assert.True(lunging.enabled);

@@ -52,14 +52,14 @@ namespace UnityEngine
 			BeginFrame();
 		}
 
-		public static bool GetKey(string name)
+		public static bool GetKeyDown(string name)
 		{
 			return keys.Contains(name);
 		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return keys.Contains(key.ToString().ToLowerInvariant());
+			return GetKeyDown(key.ToString().ToLowerInvariant());
 		}
 
 		public static bool GetMouseButtonDown(int button)
