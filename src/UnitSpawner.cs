@@ -43,7 +43,7 @@ public class UnitSpawner : MonoBehaviour {
 	public List<string> hashingLevelDescription, speedLevelDescription;
 	string originalDescription;
 	Info hashingLevelTextInfo, speedLevelTextInfo, createTextInfo;
-	string tag;
+	string shortTag;
 	bool gameLoaded;
 
 	// Use this for initialization
@@ -122,25 +122,25 @@ public class UnitSpawner : MonoBehaviour {
 
 		// Save and CombinedMiner keys use the short tag, so MiningPool becomes MP and
 		// CloudComputing becomes CC.
-		tag = unitTag;
-		if(tag == "MiningPool"){
-			tag = "MP";
+		shortTag = unitTag;
+		if(shortTag == "MiningPool"){
+			shortTag = "MP";
 		}
-		if(tag == "CloudComputing"){
-			tag = "CC";
+		if(shortTag == "CloudComputing"){
+			shortTag = "CC";
 		}
 		if(usesCombinedMiner)
 		{
-			combinedMiner.hashingRate[tag] = currentRate;
-			combinedMiner.period[tag] = currentPeriod;
+			combinedMiner.hashingRate[shortTag] = currentRate;
+			combinedMiner.period[shortTag] = currentPeriod;
 		}
 		// gameLoaded is still false here, so replaying saved purchases does not write them back
 		// into the save. Miners are spawned before the upgrades are replayed so the upgrades reach
 		// them. Levels start at 1, so N saved levels take N-1 upgrades.
 		if(GameSavingAndLoading.GetGameStarted()){
-			int savedAmmount = GameSavingAndLoading.minerAmmount[tag];
-			int savedPeriodLevel = GameSavingAndLoading.periodLevel[tag];
-			int savedHashingLevel = GameSavingAndLoading.hashingLevel[tag];
+			int savedAmmount = GameSavingAndLoading.minerAmmount[shortTag];
+			int savedPeriodLevel = GameSavingAndLoading.periodLevel[shortTag];
+			int savedHashingLevel = GameSavingAndLoading.hashingLevel[shortTag];
 			for(int i = 0; i < savedAmmount; i++){
 				SpawnUnit(true);
 			}
@@ -196,13 +196,13 @@ public class UnitSpawner : MonoBehaviour {
 			if(usesCombinedMiner)
 			{
 				//Update CombinedMiner
-				combinedMiner.ammount[tag] = currentUnits;
+				combinedMiner.ammount[shortTag] = currentUnits;
 				combinedMiner.RecalculateHashingRate();
 			}
 
 			if(gameLoaded)
 			{
-				GameSavingAndLoading.minerAmmount[tag] = currentUnits;
+				GameSavingAndLoading.minerAmmount[shortTag] = currentUnits;
 			}
 
 			// Check for achievements related to this unit.
@@ -244,11 +244,11 @@ public class UnitSpawner : MonoBehaviour {
 
 			if(usesCombinedMiner)
 			{
-				combinedMiner.period[tag] = CalculatePeriod();
+				combinedMiner.period[shortTag] = CalculatePeriod();
 				combinedMiner.RecalculateHashingRate();
 			}
 			if(gameLoaded){
-				GameSavingAndLoading.periodLevel[tag] = speedLevel;
+				GameSavingAndLoading.periodLevel[shortTag] = speedLevel;
 			}
 
 			//Update player state
@@ -302,12 +302,12 @@ public class UnitSpawner : MonoBehaviour {
 
 			if(usesCombinedMiner)
 			{
-				combinedMiner.hashingRate[tag] = CalculateHashingRate();
+				combinedMiner.hashingRate[shortTag] = CalculateHashingRate();
 				combinedMiner.RecalculateHashingRate();
 			}
 
 			if(gameLoaded){
-				GameSavingAndLoading.hashingLevel[tag] = hashingLevel;
+				GameSavingAndLoading.hashingLevel[shortTag] = hashingLevel;
 			}
 
 			//Update player state
