@@ -354,9 +354,9 @@ public class UnitSpawner : MonoBehaviour {
 	/// </summary>
 	void CalculateUnitCostConstants(out float A, out float B)
 	{
-		int lastYValue = 1; //Units.
-		B = (maxCost * lastYValue*lastYValue - minCost * maxUnits*maxUnits) / (lastYValue*lastYValue*maxUnits - lastYValue*maxUnits*maxUnits);
-		A = (minCost - B * lastYValue) / (lastYValue*lastYValue);
+		int xa = 1; //Units.
+		B = (maxCost * xa*xa - minCost * maxUnits*maxUnits) / (xa*xa*maxUnits - xa*maxUnits*maxUnits);
+		A = (minCost - B * xa) / (xa*xa);
 	}
 
 	/// <summary>
@@ -365,10 +365,10 @@ public class UnitSpawner : MonoBehaviour {
 	/// </summary>
 	void CalculateUpgradeCostConstants(out float A, out float B)
 	{
-		int lastYValue = 1; //Units.
-		B = maxUpgradeCost*lastYValue*lastYValue - minUpgradeCost*maxUpgradeLevel*maxUpgradeLevel;
-		B = B / (lastYValue*lastYValue*maxUpgradeLevel - lastYValue*maxUpgradeLevel*maxUpgradeLevel);
-		A = (minUpgradeCost - B * lastYValue) / (lastYValue*lastYValue);
+		int xa = 1; //Levels.
+		B = maxUpgradeCost*xa*xa - minUpgradeCost*maxUpgradeLevel*maxUpgradeLevel;
+		B = B / (xa*xa*maxUpgradeLevel - xa*maxUpgradeLevel*maxUpgradeLevel);
+		A = (minUpgradeCost - B * xa) / (xa*xa);
 	}
 
 	/// <summary>
