@@ -103,7 +103,7 @@ public class MouseClickUpgrader : MonoBehaviour {
 	}
 
 	double CalculateHashingRate(){
-		return (hashingLevel-1) * (((double)maxRate-minRate)/((double)maxUpgradeLevel-1.0)) + minRate;
+		return (hashingLevel-1) * (((double)maxRate-minRate)/(maxUpgradeLevel-1.0)) + minRate;
 	}
 
 	double CalculateUpgradeCost(){

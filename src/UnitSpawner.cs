@@ -383,7 +383,7 @@ public class UnitSpawner : MonoBehaviour {
 
 	double CalculateHashingRate()
 	{
-		double hashingRate = (hashingLevel-1) * (((double)maxRate - (double)minRate) / (maxUpgradeLevel-1)) + minRate;
+		double hashingRate = (hashingLevel-1) * (((double)maxRate - minRate) / (maxUpgradeLevel-1)) + minRate;
 		return hashingRate;
 	}
 
@@ -400,7 +400,7 @@ public class UnitSpawner : MonoBehaviour {
 	double CalculateUpdateHashingRate()
 	{
 		int nextLevel = hashingLevel + 1;
-		double hashingRate = (nextLevel-1) * (((double)maxRate - (double)minRate) / (maxUpgradeLevel-1)) + minRate;
+		double hashingRate = (nextLevel-1) * (((double)maxRate - minRate) / (maxUpgradeLevel-1)) + minRate;
 		return hashingRate;
 	}
 
@@ -410,7 +410,7 @@ public class UnitSpawner : MonoBehaviour {
 	/// </summary>
 	double CalculatePower()
 	{
-		return ((speedLevel + hashingLevel)/2.0 - 1) * (((double)maxPower - (double)minPower) / (maxUpgradeLevel-1)) + minPower;
+		return ((speedLevel + hashingLevel)/2.0 - 1) * (((double)maxPower - minPower) / (maxUpgradeLevel-1)) + minPower;
 	}
 
 	/// <summary>
