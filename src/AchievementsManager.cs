@@ -262,13 +262,10 @@ public class AchievementsManager : MonoBehaviour
 	/// </summary>
 	private void UnlockAchievement(string achievementName)
 	{
-		int index;
-
 		// Takes the first image whose name contains the string. Names must therefore not contain
 		// one another, for example "Bitcoin1" and "Bitcoin10".
-		index = achievements.FindIndex(x => x.name.Contains(achievementName));
-		Color c = 	new Color(255, 255, 255, 255);
-		achievements[index].color = c;
+		int index = achievements.FindIndex(x => x.name.Contains(achievementName));
+		achievements[index].color = new Color(255, 255, 255, 255);
 		unlocked[index] = true;
 
 		ShowPopup(achievementName);		
