@@ -11,6 +11,6 @@ public class CoreMovement : MonoBehaviour
 
     void Update()
     {
-        transform.Rotate(new Vector3(0, 1, 0) * speed * Time.deltaTime);
+        transform.Rotate(Vector3.up * speed * Time.deltaTime);
 	}
 }

@@ -49,7 +49,7 @@ public class UnitStat : MonoBehaviour {
 			attackParticles.transform.parent = this.transform;
 			attackParticles.transform.localPosition = attackParticlesSource;
 			attackParticles.transform.localRotation = Quaternion.identity;
-			attackParticles.transform.localScale = new Vector3(1,1,1);
+			attackParticles.transform.localScale = Vector3.one;
 		}
 
 		if(!drawParticles)
