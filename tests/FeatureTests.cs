@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of DESIGN.md's list, in its order.
+/// One test for each thing the game does, from the first start to the scene moving.
 /// </summary>
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
 	[Fact]
 	public void StartShowsTheLoadingScreenThenTheMainMenu()
